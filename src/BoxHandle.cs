@@ -216,7 +216,7 @@ namespace proBrain2048
         }
 
         /// <summary>
-        /// Nudges the merged box toward the first active box of the same value: 50 times the
+        /// Nudges the merged box toward the first other active box of the same value: 50 times the
         /// horizontal offset plus a fixed upward force of 300, so it hops toward its likely next
         /// merge. Only the first match is used.
         /// </summary>
@@ -227,7 +227,7 @@ namespace proBrain2048
                 BoxType targetType = Cur.GetType();
                 for (int i = 0; i < m_listBox.Count; i++)
                 {
-                    if (m_listBox[i].GetActivity() && m_listBox[i].GetType() == targetType)
+                    if (m_listBox[i] != Cur && m_listBox[i].GetActivity() && m_listBox[i].GetType() == targetType)
                     {
                         Vector3 target = Cur.GetPos();
                         // The offset runs from this box to the other, so the force points toward
@@ -335,8 +335,13 @@ namespace proBrain2048
             m_listBox = listBoxTemp;
         }
 
+        /// <summary>
+        /// Boxes removed since the last second, such as a double box that shrank away, are pruned
+        /// before the fail check, which would read them as resting at zero.
+        /// </summary>
         private void __OneScoend()
         {
+            __ClearNotActivity();
             __CheckBoxHandle();
             __SaveBoxData2Json();
         }

@@ -56,7 +56,7 @@ namespace proBrain2048
                 hd_NoOpen.transform.GetChild(1).gameObject.SetActive(true);
                 hd_Open.SetActive(false);
                 // The new-player gift is 660000 unless that would take the balance to 1000000 or
-                // more, in which case it drops to 1; e.g. a balance of 400000 gets 660000, but
+                // more, in which case it drops to 1; e.g. a balance of 300000 gets 660000, but
                 // 340000 gets 1.
                 if (hD_JsonData.moneyQuan + 660000 >= 1000000)
                 {
@@ -600,8 +600,8 @@ namespace proBrain2048
             //区分华为
             if ((float)Screen.height / Screen.width < 1.77f)
             {
-                // Values are per mille, e.g. an ad half the screen wide on the wide branch gives
-                // 500.
+                // Values are per mille, and this branch scales the width by 0.9, e.g. an ad half
+                // the screen wide gives 450 (500 on the other branch).
                 percentWidth = (int)(x / Screen.width * 0.9f * 1000);
                 percentHeight = (int)(y / Screen.height * 1000);
                 percentLeft = (int)((left) / Screen.width * 1000);
