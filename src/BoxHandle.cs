@@ -136,9 +136,9 @@ namespace proBrain2048
                             isSameType = true;
                             //过关
                             int passVal = gameData.lv + 4;
-                            if (passVal >= 18)
+                            if (passVal >= 17)
                             {
-                                passVal = 18;
+                                passVal = 17;
                             }
                             if ((int)curType >= passVal)
                             {
@@ -150,7 +150,15 @@ namespace proBrain2048
                         {
                             ToolsManager.Instance.ShowEffect("shuangbei-baozha", other.GetPos() + new Vector3(0, 1, -1));
                             box.RemoveAtAll();
-                            otherType++;
+                            if ((int)otherType >= 17)
+                            {
+                                otherType = BoxType.num2;
+                                UIManager.Instance.ShowPanel<PanelMax>();
+                            }
+                            else
+                            {
+                                otherType++;
+                            }
                             other.SetType(otherType);
                             __ClearNotActivity();
                             ToolsManager.Instance.PlayAudio(19);

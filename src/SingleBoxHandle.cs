@@ -76,7 +76,7 @@ namespace proBrain2048
             m_col = m_go.AddComponent<MyBoxCollider>();
             m_col.SetBox(this);
             // Accessing .material creates a per-instance copy, so changing the number texture
-            // affects only this box.
+            // affects only this box. The copy is destroyed with the box's object.
             m_mat = m_go.GetComponent<MeshRenderer>().material;
             m_anim = m_tran.GetComponent<Animator>();
             m_Col = m_tran.GetComponent<Collider>();
@@ -172,6 +172,7 @@ namespace proBrain2048
         private void __RemoveAtAll()
         {
             ToolsManager.Instance.DestroyObj(m_go);
+            Object.Destroy(m_mat);
             Com = null;
             m_go = null;
             m_tran = null;
@@ -300,6 +301,7 @@ namespace proBrain2048
                 Quaternion rota = m_tran.rotation;
                 Transform tran = m_tran.parent;
                 ToolsManager.Instance.DestroyObj(m_go);
+                Object.Destroy(m_mat);
                 if (target == BoxType.numDouble)
                 {
                     __CreateMySelf("Box/heart", pos, rota, tran);
@@ -316,6 +318,7 @@ namespace proBrain2048
                     // The transform's pose is read after DestroyObj; this works only because
                     // destruction is deferred to the end of the frame.
                     ToolsManager.Instance.DestroyObj(m_go);
+                    Object.Destroy(m_mat);
                     Vector3 pos = m_tran.position;
                     Quaternion rota = m_tran.rotation;
                     Transform tran = m_tran.parent;

@@ -163,15 +163,17 @@ public class GameTests
     }
 
     [Fact]
-    public void ThePassTargetIsLevelPlusFourHeldAtEighteen()
+    public void ThePassTargetIsLevelPlusFourHeldAtSeventeen()
     {
         Play.Start(Play.TwoBoxes(13, 16));
         Play.Do("hit 0 1");
         Assert.Equal(14, GameDataManager.Instance.data.lv);
+        Play.Start(Play.TwoBoxes(20, 15));
+        Play.Do("hit 0 1");
+        Assert.Equal(20, GameDataManager.Instance.data.lv);
         Play.Start(Play.TwoBoxes(20, 16));
         Play.Do("hit 0 1");
-        Assert.Contains("box 0: Num/17", Host.Show());
-        Assert.Equal(20, GameDataManager.Instance.data.lv);
+        Assert.Equal(21, GameDataManager.Instance.data.lv);
     }
 
     [Fact]
@@ -185,5 +187,10 @@ public class GameTests
         Assert.Contains("score 2  best 2  level 1", show);
         Play.Do("click bg/btnClose");
         Assert.DoesNotContain("PanelMax", Host.Show());
+        Play.Start(Play.TwoBoxes(1, 17));
+        Play.Do("click bg/btnDouble", "drag 540", "release", "hit 2 1");
+        show = Host.Show();
+        Assert.Contains("box 1: Num/0", show);
+        Assert.Contains("panel PanelMax: [bg/btnClose]", show);
     }
 }
