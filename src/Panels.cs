@@ -86,7 +86,7 @@ namespace proBrain2048
     }
 
     /// <summary>
-    /// Shown when two top boxes merge and wrap back to 2.
+    /// Shown when a top box, 17, is merged or doubled and wraps back to 2.
     /// </summary>
     public class PanelMax : BasePanel
     {
