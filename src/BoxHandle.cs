@@ -43,7 +43,7 @@ namespace proBrain2048
             gameData = GameDataManager.Instance.data;
             m_DicBox = new Dictionary<Transform, SingleBoxHandle>();
             m_listBox = new List<SingleBoxHandle>();
-            MainManager.Instance.RegisterOneSecond(__OneScoend);
+            MainManager.Instance.RegisterOneSecond(__OneSecond);
         }
 
 
@@ -130,7 +130,7 @@ namespace proBrain2048
                             box.SetType(curType);
                             __AudioHandle(curType);
                             __ClearNotActivity();
-                            __CountSource(curType,box.GetPos());
+                            __CountScore(curType,box.GetPos());
                             __CountGetting(curType);
                             __FindSameBox(box);
                             isSameType = true;
@@ -242,7 +242,7 @@ namespace proBrain2048
                         // the other box.
                         Vector3 directionToAdd = (m_listBox[i].GetPos() - target) * 50;
                         directionToAdd.y = 300;
-                        Cur.AddFouce(directionToAdd);
+                        Cur.AddForce(directionToAdd);
                         break;
                     }
                 }
@@ -261,7 +261,7 @@ namespace proBrain2048
         /// Score is 2 to the power (type + 1); for example, type 3 gives 16. The same amount goes
         /// to coins. The best score is saved only when it is beaten.
         /// </summary>
-        private void __CountSource(BoxType curType , Vector3 pos)
+        private void __CountScore(BoxType curType , Vector3 pos)
         {
             int score = (int)Mathf.Pow(2, ((int)curType + 1));
             DataManager.Instance.IncomeExpensesMoney(score);
@@ -312,7 +312,7 @@ namespace proBrain2048
                 {
                     if (m_listBox[i].GetActivity() && m_listBox[i].GetTrans() != null && Vector3.Distance(pos, m_listBox[i].GetPos()) < 2f)
                     {
-                        __CountSource(m_listBox[i].GetType(), m_listBox[i].GetPos());
+                        __CountScore(m_listBox[i].GetType(), m_listBox[i].GetPos());
                         m_listBox[i].RemoveAtAll();
                     }
                 }
@@ -347,7 +347,7 @@ namespace proBrain2048
         /// Boxes removed since the last second, such as a double box that shrank away, are pruned
         /// before the fail check, which would read them as resting at zero.
         /// </summary>
-        private void __OneScoend()
+        private void __OneSecond()
         {
             __ClearNotActivity();
             __CheckBoxHandle();
@@ -418,7 +418,7 @@ namespace proBrain2048
         /// </summary>
         private void __RemoveAtAll()
         {
-            MainManager.Instance.UnregisterOneSecond(__OneScoend);
+            MainManager.Instance.UnregisterOneSecond(__OneSecond);
             if (m_listBox != null && m_listBox.Count > 0)
             {
                 for (int i = 0; i < m_listBox.Count; i++)

@@ -39,7 +39,7 @@ namespace proBrain2048
         public Transform GetTrans() { return m_tran; }
         public BoxType GetType() { return m_Type; }
         public void SetType(BoxType type) { __SetType(type); }
-        public void AddFouce(Vector3 pos) { __AddFouce(pos); }
+        public void AddForce(Vector3 pos) { __AddForce(pos); }
         public void SwitchFree(bool bo) { __SwitchFree(bo); }
         public void CheckBoxRange() { __CheckBoxRange(); }
         public bool GetActivity() { return m_isActivity; }
@@ -47,7 +47,7 @@ namespace proBrain2048
         public bool GetIsFirstAudio() { return m_isFirstAudio; }
         public void SetIsFirstAudio(bool bo) { m_isFirstAudio = bo; }
 
-        public void SwitchLight(bool bo) { __Switchight(bo); }
+        public void SwitchLight(bool bo) { __SwitchLight(bo); }
 
         private void __Init()
         {
@@ -113,7 +113,7 @@ namespace proBrain2048
                 return default(Quaternion);
             }
         }
-        private void __Switchight(bool bo)
+        private void __SwitchLight(bool bo)
         {
 
             if (m_objGuan != null)
@@ -330,7 +330,7 @@ namespace proBrain2048
         /// <summary>
         /// Velocity is cleared first so the nudge direction isn't mixed with existing motion.
         /// </summary>
-        private void __AddFouce(Vector3 pos)
+        private void __AddForce(Vector3 pos)
         {
             if (m_rigi != null)
             {
