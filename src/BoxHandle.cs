@@ -516,7 +516,7 @@ namespace proBrain2048
                 box.Init();
                 box.CreateMySelf(pos, rota, Com.m_tranBoxGroup);
                 box.SetType(type);
-                box.SetStatic(boxState.Free);
+                box.SetState(boxState.Free);
                 box.SetAnimEnable(false);
                 m_listBox.Add(box);
                 m_DicBox.Add(box.GetTrans(), box);

@@ -13,9 +13,9 @@ namespace proBrain2048
         private GameObject m_go;
         private Transform m_tran;
         private Rigidbody m_rigi;
-        private boxState m_static;
+        private boxState m_state;
         private BoxType m_Type;
-        private MyBoxCollider m_col;
+        private MyBoxCollider m_boxCollider;
         private Material m_mat;
         private Animator m_anim;
         private Collider m_Col;
@@ -33,8 +33,8 @@ namespace proBrain2048
         public void CreateMySelf(Vector3 pos, Vector3 rota, Transform tran) { __CreateMySelf(pos, rota, tran); }
         public void CreateMySelf(Vector3 pos, Quaternion rota, Transform tran) { __CreateMySelf(pos, rota, tran); }
         public void Launch() { __Launch(); }
-        public boxState GetStatic() { return m_static; }
-        public void SetStatic(boxState state) { __SetStatic(state); }
+        public boxState GetState() { return m_state; }
+        public void SetState(boxState state) { __SetState(state); }
         public void SetAnimEnable(bool bo) { __SetAnimEnable(bo); }
         public Transform GetTrans() { return m_tran; }
         public BoxType GetType() { return m_Type; }
@@ -73,8 +73,8 @@ namespace proBrain2048
             m_go = ToolsManager.Instance.ResourcesLoad(str, pos, rota, parent);
             m_tran = m_go.transform;
             m_rigi = m_tran.GetComponent<Rigidbody>();
-            m_col = m_go.AddComponent<MyBoxCollider>();
-            m_col.SetBox(this);
+            m_boxCollider = m_go.AddComponent<MyBoxCollider>();
+            m_boxCollider.SetBox(this);
             // Accessing .material creates a per-instance copy, so changing the number texture
             // affects only this box. The copy is destroyed with the box's object.
             m_mat = m_go.GetComponent<MeshRenderer>().material;
@@ -177,7 +177,7 @@ namespace proBrain2048
             m_go = null;
             m_tran = null;
             m_rigi = null;
-            m_col = null;
+            m_boxCollider = null;
             m_mat = null;
             m_anim = null;
             m_isActivity = false;
@@ -241,7 +241,7 @@ namespace proBrain2048
             ToolsManager.Instance.ShowEffect(effectStr, m_tran.position, Vector3.zero, 0.5f, m_tran).transform.localPosition = Vector3.zero;
         }
 
-        private void __SetStatic(boxState state)
+        private void __SetState(boxState state)
         {
             if (state == boxState.Static)
             {
