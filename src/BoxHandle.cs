@@ -110,7 +110,7 @@ namespace proBrain2048
 
                             // At the top value 17 the merge wraps back to num2 and shows the max
                             // panel instead of going past the last number texture.
-                            if ((int)curType >= 17)
+                            if (curType >= BoxType.num262144)
                             {
                                 curType = BoxType.num2;
                                 UIManager.Instance.ShowPanel<PanelMax>();
@@ -150,7 +150,7 @@ namespace proBrain2048
                         {
                             ToolsManager.Instance.ShowEffect("shuangbei-baozha", other.GetPos() + new Vector3(0, 1, -1));
                             box.RemoveAtAll();
-                            if ((int)otherType >= 17)
+                            if (otherType >= BoxType.num262144)
                             {
                                 otherType = BoxType.num2;
                                 UIManager.Instance.ShowPanel<PanelMax>();
@@ -174,7 +174,7 @@ namespace proBrain2048
                 }
 
                 //no音效
-                if ((int)box.GetType() < 19 && box.GetIsFirstAudio() && !isSameType)
+                if (box.GetType() < BoxType.numDouble && box.GetIsFirstAudio() && !isSameType)
                 {
                     box.SetIsFirstAudio(false);
                     ToolsManager.Instance.PlayAudio(20);
@@ -251,7 +251,7 @@ namespace proBrain2048
 
         private void __CountGetting(BoxType curType)
         {
-            if ((int)curType >= 8)//奖励功能
+            if (curType >= BoxType.num512)//奖励功能
             {
                 Random.Range(0f, 100f);
             }

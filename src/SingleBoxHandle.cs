@@ -288,14 +288,11 @@ namespace proBrain2048
             {
                 return;
             }
-            int curInt = (int)cur;
-            int tarInt = (int)target;
-            if (curInt < 19 && tarInt < 19)
+            if (cur < BoxType.numDouble && target < BoxType.numDouble)
             {
-                Texture _tex = ToolsManager.Instance.ResourcesLoadTexture("Num/" + tarInt);
-                m_mat.SetTexture("_MainTex", _tex);
+                m_mat.SetTexture("_MainTex", ToolsManager.Instance.ResourcesLoadTexture("Num/" + (int)target));
             }
-            else if (tarInt >= 19)
+            else if (target >= BoxType.numDouble)
             {
                 Vector3 pos = m_tran.position;
                 Quaternion rota = m_tran.rotation;
@@ -311,9 +308,9 @@ namespace proBrain2048
                     __CreateMySelf("Box/bomb", pos, rota, tran);
                 }
             }
-            else if (curInt >= 19)
+            else if (cur >= BoxType.numDouble)
             {
-                if (tarInt < 19)
+                if (target < BoxType.numDouble)
                 {
                     // The transform's pose is read after DestroyObj; this works only because
                     // destruction is deferred to the end of the frame.
