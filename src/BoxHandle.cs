@@ -237,10 +237,9 @@ namespace proBrain2048
                 {
                     if (m_listBox[i] != Cur && m_listBox[i].GetActivity() && m_listBox[i].GetType() == targetType)
                     {
-                        Vector3 target = Cur.GetPos();
                         // The offset runs from this box to the other, so the force points toward
                         // the other box.
-                        Vector3 directionToAdd = (m_listBox[i].GetPos() - target) * 50;
+                        Vector3 directionToAdd = (m_listBox[i].GetPos() - Cur.GetPos()) * 50;
                         directionToAdd.y = 300;
                         Cur.AddForce(directionToAdd);
                         break;
@@ -279,8 +278,7 @@ namespace proBrain2048
         /// </summary>
         private void __AudioHandle(BoxType curType)
         {
-            int audioType = (int)curType - 1;
-            ToolsManager.Instance.PlayAudio(audioType);
+            ToolsManager.Instance.PlayAudio((int)curType - 1);
         }
 
         /// <summary>
@@ -454,8 +452,7 @@ namespace proBrain2048
                 {
                     Vector3 pos = new Vector3((float)ListPos[i][0], (float)ListPos[i][1], (float)ListPos[i][2]);
                     Quaternion rota = new Quaternion((float)ListRota[i][0], (float)ListRota[i][1], (float)ListRota[i][2], (float)ListRota[i][3]);
-                    BoxType type = (BoxType)ListType[i];
-                    __JsonCreateBox(pos, rota, type);
+                    __JsonCreateBox(pos, rota, (BoxType)ListType[i]);
                 }
             }
             else
@@ -546,13 +543,10 @@ namespace proBrain2048
                     if (m_listBox[i].GetActivity() && m_listBox[i] != m_CurBox)
                     {
                         Vector3 pos = m_listBox[i].GetPos();
-                        double[] posArr = new double[3] { pos.x, pos.y, pos.z };
-                        ListPos.Add(posArr);
+                        ListPos.Add(new double[] { pos.x, pos.y, pos.z });
                         Quaternion rota = m_listBox[i].GetRota();
-                        double[] r = new double[4] { rota.x, rota.y, rota.z, rota.w };
-                        ListRota.Add(r);
-                        int type = (int)m_listBox[i].GetType();
-                        ListType.Add(type);
+                        ListRota.Add(new double[] { rota.x, rota.y, rota.z, rota.w });
+                        ListType.Add((int)m_listBox[i].GetType());
                     }
                 }
                 temp.ListPos = ListPos;

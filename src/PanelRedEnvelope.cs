@@ -311,14 +311,6 @@ namespace proBrain2048
             // e.g. 0.35 shows 35.00%.
             imgSld_CJ.fillAmount = (float)hD_JsonData.chouJiangSld;
             txtSld_CJ.text = (hD_JsonData.chouJiangSld * 100).ToString("f2") + "%";
-            double maxTXItem = 0;
-            for (int i = 0; i < hD_JsonData.txSld.Length; i++)
-            {
-                if (hD_JsonData.txSld[i] > maxTXItem)
-                {
-                    maxTXItem = hD_JsonData.txSld[i];
-                }
-            }
             // The payout bar is balance over 1000000, e.g. 655000 fills 0.655 and reads 65.50%.
             imgSld_TX.fillAmount = hD_JsonData.moneyQuan / 10000f/100f;
             txtSld_TX.text = (hD_JsonData.moneyQuan / 10000f).ToString("f2") + "%";
@@ -604,7 +596,7 @@ namespace proBrain2048
                 // the screen wide gives 450 (500 on the other branch).
                 percentWidth = (int)(x / Screen.width * 0.9f * 1000);
                 percentHeight = (int)(y / Screen.height * 1000);
-                percentLeft = (int)((left) / Screen.width * 1000);
+                percentLeft = (int)(left / Screen.width * 1000);
                 percentTop = (int)(right / Screen.height * 1000);
             }
             else

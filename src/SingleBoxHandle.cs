@@ -344,8 +344,7 @@ namespace proBrain2048
             if (m_tran != null)
             {
                 Vector3 pos = m_tran.position;
-                pos = new Vector3(Mathf.Clamp(pos.x, -1.7f, 1.7f), Mathf.Clamp(pos.y, 0f, 5f), Mathf.Clamp(pos.z, 0f, 15f));
-                m_tran.position = pos;
+                m_tran.position = new Vector3(Mathf.Clamp(pos.x, -1.7f, 1.7f), Mathf.Clamp(pos.y, 0f, 5f), Mathf.Clamp(pos.z, 0f, 15f));
             }
         }
     }
