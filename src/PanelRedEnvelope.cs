@@ -269,9 +269,9 @@ namespace proBrain2048
             {
                 // Types other than 0 need a video ad; the envelope opens in the closed callback
                 // whatever isReward reports, and a failed load only shows a toast.
-                lygame.OpenAdResultCallback openResultCallback = new lygame.OpenAdResultCallback((bool isSucces) =>
+                lygame.OpenAdResultCallback openResultCallback = new lygame.OpenAdResultCallback((bool isSuccess) =>
                 {
-                    if (!isSucces)
+                    if (!isSuccess)
                     {
                         lygame.LyGames.showToast("暂无视频广告，请稍后再试");
                     }
@@ -578,15 +578,15 @@ namespace proBrain2048
         {
             RectTransform rect = m_myTran.Find("AdPage").GetComponent<RectTransform>();
 
-            Vector2 pageOrigin = new Vector2(Screen.width, Screen.height);
+            Vector2 screenSize = new Vector2(Screen.width, Screen.height);
 
             //广告区域(px)
-            float x = rect.sizeDelta.x * (Screen.width / 1080f);
-            float y = rect.sizeDelta.y * (Screen.height / 2248f);
+            float adWidth = rect.sizeDelta.x * (Screen.width / 1080f);
+            float adHeight = rect.sizeDelta.y * (Screen.height / 2248f);
             //计算出左上角(px)
-            float left = (pageOrigin.x - x) / 2 + 62f;
-            // Despite its name this is the top edge: half the screen height minus 16 px.
-            float right = pageOrigin.y / 2 - 16f;
+            float left = (screenSize.x - adWidth) / 2 + 62f;
+            // The top edge: half the screen height minus 16 px.
+            float top = screenSize.y / 2 - 16f;
             //按百分比设置
 
             //区分华为
@@ -594,27 +594,27 @@ namespace proBrain2048
             {
                 // Values are per mille, and this branch scales the width by 0.9, e.g. an ad half
                 // the screen wide gives 450 (500 on the other branch).
-                percentWidth = (int)(x / Screen.width * 0.9f * 1000);
-                percentHeight = (int)(y / Screen.height * 1000);
+                percentWidth = (int)(adWidth / Screen.width * 0.9f * 1000);
+                percentHeight = (int)(adHeight / Screen.height * 1000);
                 percentLeft = (int)(left / Screen.width * 1000);
-                percentTop = (int)(right / Screen.height * 1000);
+                percentTop = (int)(top / Screen.height * 1000);
             }
             else
             {
-                percentWidth = (int)(x / Screen.width * 1000);
-                percentHeight = (int)(y / Screen.height * 1000);
-                percentLeft = (int)((pageOrigin.x - x) / 2 / Screen.width * 1000);
+                percentWidth = (int)(adWidth / Screen.width * 1000);
+                percentHeight = (int)(adHeight / Screen.height * 1000);
+                percentLeft = (int)((screenSize.x - adWidth) / 2 / Screen.width * 1000);
                 // On taller screens the ad starts 106 px below the vertical centre and is centred
                 // horizontally.
-                percentTop = (int)((pageOrigin.y / 2 + 106) / Screen.height * 1000);
+                percentTop = (int)((screenSize.y / 2 + 106) / Screen.height * 1000);
             }
             
         }
         private void __OpenExpressAd()
         {
-            lygame.OpenAdResultCallback openCallback = new lygame.OpenAdResultCallback((bool isSucces) =>
+            lygame.OpenAdResultCallback openCallback = new lygame.OpenAdResultCallback((bool isSuccess) =>
             {
-                if (!isSucces)
+                if (!isSuccess)
                 {
                     Debug.Log("加载广告失败");
                 }

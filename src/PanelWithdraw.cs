@@ -133,8 +133,8 @@ namespace proBrain2048
             
         }
 
-        void __UsedOpenId2Server(int index, int type) {
-            WeChatSingleton.Instance.WeChatLogin(index.ToString(), (WeChatStruct info) =>
+        void __UsedOpenId2Server(int openId, int type) {
+            WeChatSingleton.Instance.WeChatLogin(openId.ToString(), (WeChatStruct info) =>
             {
 
                 if (info != null)
@@ -147,7 +147,7 @@ namespace proBrain2048
                     }
                     if (info.code == 0)
                     {
-                        __ServerTakeBonus(index, type);
+                        __ServerTakeBonus(openId, type);
                     }
                     else
                     {
