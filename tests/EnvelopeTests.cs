@@ -17,7 +17,7 @@ public class EnvelopeTests
     }
 
     [Fact]
-    public void E1_TheAmountFollowsTheType()
+    public void TheAmountFollowsTheType()
     {
         Play.Start();
         Play.Do("click bg/hd_NoOpen/btnOpen");
@@ -29,7 +29,7 @@ public class EnvelopeTests
     }
 
     [Fact]
-    public void E2_AFullBarOpensAnEnvelopeThatPaysAfterTheVideoAndSavesTheProgress()
+    public void AFullBarOpensAnEnvelopeThatPaysAfterTheVideoAndSavesTheProgress()
     {
         Play.Start("{\"hdSld\":0.9}", "{\"isNewPlayerHD\":false}");
         Play.Do("hit 0 2");
@@ -50,7 +50,7 @@ public class EnvelopeTests
     }
 
     [Fact]
-    public void E3_ClosingAnOpenedEnvelopeFliesTheCoinToTheBalance()
+    public void ClosingAnOpenedEnvelopeFliesTheCoinToTheBalance()
     {
         Play.Start(hd: "{\"isNewPlayerHD\":false}");
         int paid = Open(2);
@@ -64,7 +64,7 @@ public class EnvelopeTests
     }
 
     [Fact]
-    public void E4_TheWithdrawButtonOpensPanelWithdraw()
+    public void TheWithdrawButtonOpensPanelWithdraw()
     {
         Play.Start(hd: "{\"isNewPlayerHD\":false}");
         Open(2);
@@ -76,7 +76,7 @@ public class EnvelopeTests
     }
 
     [Fact]
-    public void E5_TheDrawButtonOpensPanelChouJiang()
+    public void TheDrawButtonOpensPanelChouJiang()
     {
         Play.Start(hd: "{\"isNewPlayerHD\":false}");
         Open(2);
@@ -88,7 +88,7 @@ public class EnvelopeTests
     }
 
     [Fact]
-    public void E6_TheExpressAdIsPlacedFromAdPageAndClosedAndReloadedOnHide()
+    public void TheExpressAdIsPlacedFromAdPageAndClosedAndReloadedOnHide()
     {
         Play.Start();
         Assert.Contains("[ad] open express width 500 height 133 left 250 top 555", Play.Output.ToString());
@@ -160,14 +160,14 @@ public class WithdrawTests
     static bool Marker(string button) => GameObject.Find("Canvas").transform.Find("PanelWithdraw/bg/imgDi/btns/" + button + "/imgChoose").gameObject.activeSelf;
 
     [Fact]
-    public void W1_TheBalanceShowsInCoinsAndInYuanCutToTheFen()
+    public void TheBalanceShowsInCoinsAndInYuanCutToTheFen()
     {
         OpenWithdraw();
         Assert.Contains("bg/imgDi/txtMoney=\"665432红包币<color=#FEEE7E>（≈66.54元）</color>\"", Host.Show());
     }
 
     [Fact]
-    public void W2_OneMarkerShowsAmongTheThreeAmounts()
+    public void OneMarkerShowsAmongTheThreeAmounts()
     {
         OpenWithdraw();
         Play.Do("click bg/imgDi/btns/btn50");
@@ -177,7 +177,7 @@ public class WithdrawTests
     }
 
     [Fact]
-    public void W3_ThePayoutButtonShowsTipNineForTwoSeconds()
+    public void ThePayoutButtonShowsTipNineForTwoSeconds()
     {
         OpenWithdraw();
         Play.Do("click bg/imgDi/btnTX");
@@ -187,7 +187,7 @@ public class WithdrawTests
     }
 
     [Fact]
-    public void W4_CloseHidesPanelWithdraw()
+    public void CloseHidesPanelWithdraw()
     {
         OpenWithdraw();
         Play.Do("click bg/btnClose");

@@ -9,7 +9,7 @@ public class GameTests
     static Vector3 Velocity(int i) => Host.Box(i).GetComponent<Rigidbody>().velocity;
 
     [Fact]
-    public void G1_StartLaysTheStartingBoxesAHeldLauncherBoxPanelMainAndTheNewPlayerEnvelope()
+    public void StartLaysTheStartingBoxesAHeldLauncherBoxPanelMainAndTheNewPlayerEnvelope()
     {
         Play.Start();
         string show = Host.Show();
@@ -23,7 +23,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G2_DragAimsAcrossTheLaneAndReleaseLaunchesWithTrailSoundCountdownAndANextBox()
+    public void DragAimsAcrossTheLaneAndReleaseLaunchesWithTrailSoundCountdownAndANextBox()
     {
         Play.Start();
         Play.Do("drag 1080");
@@ -39,7 +39,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G3_EqualBoxesMergeScoreAndHopTowardTheNextEqualBox()
+    public void EqualBoxesMergeScoreAndHopTowardTheNextEqualBox()
     {
         Play.Start();
         Play.Do("hit 0 2");
@@ -57,7 +57,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G4_AMergeReachingLevelPlusFourPassesSlidesTheBoardOutAndStartsTheNextLevel()
+    public void AMergeReachingLevelPlusFourPassesSlidesTheBoardOutAndStartsTheNextLevel()
     {
         Play.Start(Play.TwoBoxes(1, 4));
         Play.Do("hit 0 1");
@@ -75,7 +75,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G5_ADoubleBoxRaisesTheBoxItHitsOrShrinksAwayWithoutFailing()
+    public void ADoubleBoxRaisesTheBoxItHitsOrShrinksAwayWithoutFailing()
     {
         Play.Start();
         Play.Do("click bg/btnDouble", "drag 540", "release");
@@ -90,7 +90,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G6_ABombScoresAndRemovesTheBoxesWithinTwoOnContactOrAfterSevenTenths()
+    public void ABombScoresAndRemovesTheBoxesWithinTwoOnContactOrAfterSevenTenths()
     {
         Play.Start();
         Play.Do("click bg/btnBomb", "drag 540", "release", "move 5 0 0.5 6.1", "wait 0.6");
@@ -106,7 +106,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G7_ALaunchedBoxRestingBelowTheFailLineFailsAndRestartLaysTheStartingBoxes()
+    public void ALaunchedBoxRestingBelowTheFailLineFailsAndRestartLaysTheStartingBoxes()
     {
         Play.Start();
         Play.Do("hit 0 2", "drag 540", "release", "move 4 0 0.5 1.4", "wait 1");
@@ -120,7 +120,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G8_TheLayoutIsSavedEachSecondAndRestoredWithItsRotationsAndTypes()
+    public void TheLayoutIsSavedEachSecondAndRestoredWithItsRotationsAndTypes()
     {
         string dir = Play.Start();
         Play.Do("move 3 -1 0.5 11");
