@@ -27,7 +27,7 @@ namespace proBrain2048
         public void ChangeCurBoxType(BoxType type) { __ChangeCurBoxType(type); }
         public SingleBoxHandle GetCurBox() { return m_CurBox; }
         public void SetCurBox(SingleBoxHandle box) { m_CurBox = box; }
-        public void BombFigh(SingleBoxHandle bomb) { __BombFigh(bomb); }
+        public void BombFight(SingleBoxHandle bomb) { __BombFight(bomb); }
         public void OnResurgence() { __OnResurgence(); }
         public void SwitchCurBoxLight(bool bo) { if (m_CurBox != null) m_CurBox.SwitchLight(bo); }
 
@@ -167,7 +167,7 @@ namespace proBrain2048
                         }
                         else if (curType == BoxType.numBomb)
                         {
-                            __BombFigh(box);
+                            __BombFight(box);
                             isSameType = true;
                         }
                     }
@@ -285,7 +285,7 @@ namespace proBrain2048
         /// The bomb's position is read before removal, because GetPos returns zero once the
         /// transform is cleared. Does nothing if the bomb is already gone.
         /// </summary>
-        private void __BombFigh(SingleBoxHandle bomb)
+        private void __BombFight(SingleBoxHandle bomb)
         {
             if (bomb.GetActivity())
             {

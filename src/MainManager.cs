@@ -19,7 +19,7 @@ namespace proBrain2048
         public void UnregisterOneSecond(System.Action act) { m_actOneSecond -= act; }
         public void OneSecond() { m_actOneSecond?.Invoke(); }
         public void CheckBox(SingleBoxHandle box, Transform tran) { m_boxHandle.CheckBox(box, tran); }
-        public void BombFigh(SingleBoxHandle bomb) { m_boxHandle.BombFigh(bomb); }
+        public void BombFight(SingleBoxHandle bomb) { m_boxHandle.BombFight(bomb); }
         public void OnResurgence() { m_boxHandle.OnResurgence(); }
         public void ChangeCurBoxType(BoxType type) { m_boxHandle.ChangeCurBoxType(type); __HoldCurBox(); }
         public void MoveCurBox(float screenX) { __MoveCurBox(screenX); }

@@ -146,7 +146,7 @@ namespace proBrain2048
                     moneyQuan = moneyQuan * 5;
                 }
 
-                __ActiveOpendHD();
+                __ActiveOpenedHD();
             }
         }
 
@@ -263,7 +263,7 @@ namespace proBrain2048
 
             if (hd_type == 0)
             {
-                __ActiveOpendHD();   
+                __ActiveOpenedHD();   
             }
             else
             {
@@ -279,7 +279,7 @@ namespace proBrain2048
                 lygame.OnAdClosedCallback closedCallback = new lygame.OnAdClosedCallback((bool isReward) =>
                 {
 
-                    __ActiveOpendHD();  
+                    __ActiveOpenedHD();  
                 });
                 lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[2], openResultCallback, closedCallback);
             }
@@ -289,7 +289,7 @@ namespace proBrain2048
         /// <summary>
         /// 激活
         /// </summary>
-        void __ActiveOpendHD()
+        void __ActiveOpenedHD()
         {
             if (hd_type == 0)
             {

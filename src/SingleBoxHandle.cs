@@ -224,11 +224,11 @@ namespace proBrain2048
                 else if (m_Type == BoxType.numBomb)
                 {
                     // A bomb explodes 0.7 s after launch whether or not it has touched anything.
-                    // If it already exploded, BombFigh returns at once because the box is
+                    // If it already exploded, BombFight returns at once because the box is
                     // inactive.
                     ToolsManager.Instance.DelayCall(0.7f, () =>
                     {
-                        MainManager.Instance.BombFigh(this);
+                        MainManager.Instance.BombFight(this);
                     });
                 }
                 UIManager.Instance.Minus(1);
