@@ -39,7 +39,7 @@ namespace proBrain2048
         public Transform GetTrans() { return m_tran; }
         public BoxType GetType() { return m_Type; }
         public void SetType(BoxType type) { __SetType(type); }
-        public void AddForce(Vector3 pos) { __AddForce(pos); }
+        public void AddForce(Vector3 force) { __AddForce(force); }
         public void SwitchFree(bool bo) { __SwitchFree(bo); }
         public void CheckBoxRange() { __CheckBoxRange(); }
         public bool GetActivity() { return m_isActivity; }
@@ -327,12 +327,12 @@ namespace proBrain2048
         /// <summary>
         /// Velocity is cleared first so the nudge direction isn't mixed with existing motion.
         /// </summary>
-        private void __AddForce(Vector3 pos)
+        private void __AddForce(Vector3 force)
         {
             if (m_rigi != null)
             {
                 m_rigi.velocity = Vector3.zero;
-                m_rigi.AddForce(pos);
+                m_rigi.AddForce(force);
             }
         }
 
